@@ -1,0 +1,122 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class swipe : MonoBehaviour
+{
+	private float fingerStartTime;
+	
+	private Vector2 fingerStartPos;
+	
+	private bool isSwipe;
+	
+	private float minSwipeDist;
+	
+	private float maxSwipeTime;
+	
+	private Touch touch;
+	
+	public Logic Logic;
+	
+	public AudioClip a;
+	
+	public swipe()
+	{
+		fingerStartPos = Vector2.zero;
+		minSwipeDist = 50f;
+		maxSwipeTime = 0.5f;
+	}
+	
+	public virtual void Update()
+	{
+		if (Input.touchCount > 0)
+		{
+			Touch[] array = Input.touches;
+			int i = 0;
+			int length = array.Length;
+			while (i < length)
+			{
+				TouchPhase tp = array[i].phase;
+				if (tp == TouchPhase.Began)
+				{
+					isSwipe = true;
+					fingerStartTime = Time.time;
+					fingerStartPos = array[i].position;
+				}
+				else if (tp == TouchPhase.Canceled)
+				{
+					isSwipe = false;
+				}
+				else if (tp == TouchPhase.Ended)
+				{
+					float num = Time.time - fingerStartTime;
+					float magnitude = (array[i].position - fingerStartPos).magnitude;
+					// Counts as a swipe only if it took under 0.5 s and moved more than 50 pixels
+					// from where it began.
+					if (isSwipe && !(num >= maxSwipeTime) && !(magnitude <= minSwipeDist))
+					{
+						Vector2 vector = array[i].position - fingerStartPos;
+						Vector2 zero = Vector2.zero;
+						// The dominant axis wins; a tie goes to the vertical axis.
+						if (!(Mathf.Abs(vector.x) <= Mathf.Abs(vector.y)))
+						{
+							zero = Vector2.right * Mathf.Sign(vector.x);
+						}
+						else
+						{
+							zero = Vector2.up * Mathf.Sign(vector.y);
+						}
+						if (zero.x != 0f)
+						{
+							if (!(zero.x <= 0f))
+							{
+								if (Logic.orientation != "L")
+								{
+									Logic.orientation = "R";
+								}
+								// The sound plays even when the turn is refused as a reversal.
+								AudioSource.PlayClipAtPoint(a, transform.position, 1f);
+							}
+							else
+							{
+								if (Logic.orientation != "R")
+								{
+									Logic.orientation = "L";
+								}
+								AudioSource.PlayClipAtPoint(a, transform.position, 1f);
+							}
+						}
+						// Only one of zero.x and zero.y is nonzero, so at most one turn is applied
+						// per touch.
+						if (zero.y != 0f)
+						{
+							if (!(zero.y <= 0f))
+							{
+								if (Logic.orientation != "D")
+								{
+									// Screen up (positive y) maps to "H", which lowers the row
+									// index and moves the snake upward on screen.
+									Logic.orientation = "H";
+								}
+								AudioSource.PlayClipAtPoint(a, transform.position, 1f);
+							}
+							else
+							{
+								if (Logic.orientation != "H")
+								{
+									Logic.orientation = "D";
+								}
+								AudioSource.PlayClipAtPoint(a, transform.position, 1f);
+							}
+						}
+					}
+				}
+				i++;
+			}
+		}
+	}
+	
+	public virtual void Main()
+	{
+	}
+}

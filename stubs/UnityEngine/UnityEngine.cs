@@ -154,15 +154,20 @@ namespace UnityEngine
 			return Read().ContainsKey(key);
 		}
 		
+		private static string Get(string key)
+		{
+			string value;
+			return Read().TryGetValue(key, out value) ? value : "0";
+		}
+		
 		public static int GetInt(string key)
 		{
-			return (int)GetFloat(key);
+			return int.Parse(Get(key), CultureInfo.InvariantCulture);
 		}
 		
 		public static float GetFloat(string key)
 		{
-			string value;
-			return Read().TryGetValue(key, out value) ? float.Parse(value, CultureInfo.InvariantCulture) : 0f;
+			return float.Parse(Get(key), CultureInfo.InvariantCulture);
 		}
 		
 		public static void SetInt(string key, int value)

@@ -31,6 +31,8 @@ public class Logic : MonoBehaviour
 	
 	public string orientation = "H";
 	
+	public string lastorientation = "H";
+	
 	public float waitTime = 1f;
 	
 	public float elapsedWaitTime;
@@ -107,6 +109,7 @@ public class Logic : MonoBehaviour
 		snake[1] = new Vector2(9f, 17f);
 		snake[2] = new Vector2(9f, 18f);
 		orientation = "H";
+		lastorientation = "H";
 		score = 0;
 		scoregui.text = "0";
 		setnewdrop();
@@ -137,6 +140,8 @@ public class Logic : MonoBehaviour
 		{
 			vector2arraysave[i] = snake[i];
 		}
+		// Turns are judged against this, so two turns inside one step can't reverse the snake.
+		lastorientation = orientation;
 		if (orientation == "H")
 		{
 			snake[0].y--;
@@ -268,8 +273,6 @@ public class Logic : MonoBehaviour
 						Array.Resize<Vector2>(ref snake, lenght);
 						Array.Resize<Vector2>(ref vector2arraysave, lenght);
 						snake[lenght - 1] = snake[lenght - 2];
-						// At this point only cells already scanned are active, so a new drop may
-						// land on a body part later in the scan.
 						setnewdrop();
 					}
 				}
@@ -299,9 +302,9 @@ public class Logic : MonoBehaviour
 	{
 		dropposx = UnityEngine.Random.Range(0, 18);
 		dropposy = UnityEngine.Random.Range(0, 23);
-		// Retries recursively until a random cell is inactive; with a nearly full grid this can
-		// take many attempts.
-		if (spielfeld[dropposx, dropposy].activeInHierarchy)
+		// Retries recursively until a random cell is off the snake; with a nearly full grid this
+		// can take many attempts.
+		if (Array.IndexOf<Vector2>(snake, new Vector2(dropposx, dropposy)) != -1)
 		{
 			dropposx = -1;
 			dropposy = -1;
@@ -320,29 +323,29 @@ public class Logic : MonoBehaviour
 		{
 			if (Input.GetKeyDown(KeyCode.W))
 			{
-				// Each key is ignored when it would reverse the current direction.
-				if (orientation != "D")
+				// Each key is ignored when it would reverse the direction last walked.
+				if (lastorientation != "D")
 				{
 					orientation = "H";
 				}
 			}
 			if (Input.GetKeyDown(KeyCode.S))
 			{
-				if (orientation != "H")
+				if (lastorientation != "H")
 				{
 					orientation = "D";
 				}
 			}
 			if (Input.GetKeyDown(KeyCode.D))
 			{
-				if (orientation != "L")
+				if (lastorientation != "L")
 				{
 					orientation = "R";
 				}
 			}
 			if (Input.GetKeyDown(KeyCode.A))
 			{
-				if (orientation != "R")
+				if (lastorientation != "R")
 				{
 					orientation = "L";
 				}

@@ -70,7 +70,7 @@ public class swipe : MonoBehaviour
 						{
 							if (!(zero.x <= 0f))
 							{
-								if (Logic.orientation != "L")
+								if (Logic.lastorientation != "L")
 								{
 									Logic.orientation = "R";
 								}
@@ -79,7 +79,7 @@ public class swipe : MonoBehaviour
 							}
 							else
 							{
-								if (Logic.orientation != "R")
+								if (Logic.lastorientation != "R")
 								{
 									Logic.orientation = "L";
 								}
@@ -92,7 +92,7 @@ public class swipe : MonoBehaviour
 						{
 							if (!(zero.y <= 0f))
 							{
-								if (Logic.orientation != "D")
+								if (Logic.lastorientation != "D")
 								{
 									// Screen up (positive y) maps to "H", which lowers the row
 									// index and moves the snake upward on screen.
@@ -102,7 +102,7 @@ public class swipe : MonoBehaviour
 							}
 							else
 							{
-								if (Logic.orientation != "H")
+								if (Logic.lastorientation != "H")
 								{
 									Logic.orientation = "D";
 								}

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -109,6 +110,11 @@ public class Jobs
 			Assert.Equal(new Vector2(turn.x, turn.y), Head());
 			scene.Run("3");
 		}
+		// Two keys inside one step: the second is judged against the direction last walked.
+		scene.Run("");
+		scene.Run("a");
+		scene.Run("s");
+		Assert.Equal("L", scene.Logic.orientation);
 	}
 	
 	[Fact]
@@ -119,12 +125,18 @@ public class Jobs
 		{
 			scene.Run("swipe " + turn.Substring(0, turn.Length - 2));
 			Assert.Equal(turn.Substring(turn.Length - 1), scene.Logic.orientation);
+			// Each turn is walked before the next swipe.
+			scene.Run("2");
 		}
 		Input.touches = new[] { new Touch { phase = TouchPhase.Began } };
 		scene.Run("6");
 		Input.touches = new[] { new Touch { phase = TouchPhase.Ended, position = new Vector2(-100, 0) } };
 		scene.Frame();
 		Assert.Equal("H", scene.Logic.orientation);
+		// That frame was a step's; two swipes inside the next step.
+		scene.Run("swipe -60 0");
+		scene.Run("swipe 0 -60");
+		Assert.Equal("L", scene.Logic.orientation);
 		Assert.Contains("sound: swipe", output.ToString());
 	}
 	
@@ -142,6 +154,24 @@ public class Jobs
 		Assert.Equal(1, Drops(out drop));
 		Assert.NotEqual(Head(), drop);
 		Assert.Contains("sound: collect", output.ToString());
+		// A snake that fills the board but for the drop, heading up into it: the new drop can only
+		// go where its tail was.
+		List<Vector2> parts = new List<Vector2> { new Vector2(drop.x, (drop.y + 1) % 23) };
+		for (int i = 0; i < 18 * 23; i++)
+		{
+			Vector2 cell = new Vector2(i % 18, i / 18);
+			if (!parts.Contains(cell) && !cell.Equals(drop))
+			{
+				parts.Add(cell);
+			}
+		}
+		scene.Logic.snake = parts.ToArray();
+		scene.Logic.vector2arraysave = parts.ToArray();
+		scene.Logic.orientation = "H";
+		scene.Run("4");
+		Assert.Equal(50, scene.Logic.score);
+		Assert.Equal(1, Drops(out drop));
+		Assert.Equal(parts[parts.Count - 1], drop);
 	}
 	
 	[Fact]

@@ -9,7 +9,7 @@ public class Logic : MonoBehaviour
 	/// Grid of 18 columns by 23 rows, indexed [x, y]; y 0 is the top row, since rows step downward
 	/// from posy.
 	/// </summary>
-	public GameObject[,] spielfeld = (GameObject[,])Array.CreateInstance(typeof(GameObject), new int[]{18, 23});
+	public GameObject[,] spielfeld = new GameObject[18, 23];
 	
 	public float posx = -5.407213f;
 	
@@ -74,14 +74,13 @@ public class Logic : MonoBehaviour
 		snake[2] = new Vector2(9f, 18f);
 		orientation = "H";
 		posymoment = posy;
-		UnityEngine.Object.Instantiate(line, new Vector3(posxmoment, posymoment + 0.2f, 0f), transform.rotation);
+		Instantiate(line, new Vector3(posxmoment, posymoment + 0.2f, 0f), transform.rotation);
 		for (int i = 0; i <= 22; i++)
 		{
 			posxmoment = posx;
 			for (int j = 0; j <= 17; j++)
 			{
-				Vector2 vector = new Vector2(posxmoment, posymoment);
-				clone = UnityEngine.Object.Instantiate(teilbelegt, new Vector3(posxmoment, posymoment, 0f), transform.rotation);
+				clone = Instantiate(teilbelegt, new Vector3(posxmoment, posymoment, 0f), transform.rotation);
 				// Each cell holds one pre-built sprite object; drawing only toggles active state,
 				// so no objects are created after Awake.
 				spielfeld[j, i] = clone;
@@ -91,7 +90,7 @@ public class Logic : MonoBehaviour
 			}
 			posymoment -= 0.3f;
 		}
-		UnityEngine.Object.Instantiate(line, new Vector3(posxmoment, posymoment + 0.1f, 0f), transform.rotation);
+		Instantiate(line, new Vector3(posxmoment, posymoment + 0.1f, 0f), transform.rotation);
 		// Must run before drawsnake, because drawsnake tests the head against dropposx/dropposy.
 		setnewdrop();
 		drawsnake();
@@ -124,7 +123,7 @@ public class Logic : MonoBehaviour
 			elapsedWaitTime += Time.deltaTime;
 			// The interval is read from PlayerPrefs every frame, so a difficulty change takes
 			// effect without restarting this component.
-			if (!(elapsedWaitTime < PlayerPrefs.GetFloat("Speed")))
+			if (elapsedWaitTime >= PlayerPrefs.GetFloat("Speed"))
 			{
 				walk();
 				elapsedWaitTime = 0;
@@ -192,7 +191,6 @@ public class Logic : MonoBehaviour
 			posxmoment = posx;
 			for (int j = 0; j <= 17; j++)
 			{
-				Vector2 vector = new Vector2(posxmoment, posymoment);
 				clone = spielfeld[j, i];
 				clone.SetActive(false);
 				posxmoment += 0.3f;
@@ -213,7 +211,6 @@ public class Logic : MonoBehaviour
 			posxmoment = posx;
 			for (int j = 0; j <= 17; j++)
 			{
-				Vector2 vector = new Vector2(posxmoment, posymoment);
 				clone = spielfeld[j, i];
 				clone.SetActive(false);
 				// Resets cells that held the drop sprite back to the body sprite; clean alone
@@ -233,7 +230,6 @@ public class Logic : MonoBehaviour
 			posxmoment = posx;
 			for (int j = 0; j <= 17; j++)
 			{
-				Vector2 vector = new Vector2(posxmoment, posymoment);
 				clone = spielfeld[j, i];
 				for (int k = 0; k <= snake.Length - 1; k++)
 				{
@@ -270,8 +266,8 @@ public class Logic : MonoBehaviour
 						// Growth duplicates the tail segment; the two copies separate on the next
 						// step. Example: length 3 becomes 4 with snake[3] equal to snake[2].
 						lenght = snake.Length + 1;
-						Array.Resize<Vector2>(ref snake, lenght);
-						Array.Resize<Vector2>(ref vector2arraysave, lenght);
+						Array.Resize(ref snake, lenght);
+						Array.Resize(ref vector2arraysave, lenght);
 						snake[lenght - 1] = snake[lenght - 2];
 						setnewdrop();
 					}
@@ -304,7 +300,7 @@ public class Logic : MonoBehaviour
 		dropposy = UnityEngine.Random.Range(0, 23);
 		// Retries recursively until a random cell is off the snake; with a nearly full grid this
 		// can take many attempts.
-		if (Array.IndexOf<Vector2>(snake, new Vector2(dropposx, dropposy)) != -1)
+		if (Array.IndexOf(snake, new Vector2(dropposx, dropposy)) != -1)
 		{
 			dropposx = -1;
 			dropposy = -1;

@@ -49,26 +49,26 @@ public class swipe : MonoBehaviour
 				}
 				else if (tp == TouchPhase.Ended)
 				{
-					float num = Time.time - fingerStartTime;
-					float magnitude = (array[i].position - fingerStartPos).magnitude;
+					float swipeTime = Time.time - fingerStartTime;
+					float swipeDist = (array[i].position - fingerStartPos).magnitude;
 					// Counts as a swipe only if it took under 0.5 s and moved more than 50 pixels
 					// from where it began.
-					if (isSwipe && !(num >= maxSwipeTime) && !(magnitude <= minSwipeDist))
+					if (isSwipe && swipeTime < maxSwipeTime && swipeDist > minSwipeDist)
 					{
 						Vector2 vector = array[i].position - fingerStartPos;
-						Vector2 zero = Vector2.zero;
+						Vector2 direction;
 						// The dominant axis wins; a tie goes to the vertical axis.
-						if (!(Mathf.Abs(vector.x) <= Mathf.Abs(vector.y)))
+						if (Mathf.Abs(vector.x) > Mathf.Abs(vector.y))
 						{
-							zero = Vector2.right * Mathf.Sign(vector.x);
+							direction = Vector2.right * Mathf.Sign(vector.x);
 						}
 						else
 						{
-							zero = Vector2.up * Mathf.Sign(vector.y);
+							direction = Vector2.up * Mathf.Sign(vector.y);
 						}
-						if (zero.x != 0f)
+						if (direction.x != 0f)
 						{
-							if (!(zero.x <= 0f))
+							if (direction.x > 0f)
 							{
 								if (Logic.lastorientation != "L")
 								{
@@ -86,11 +86,11 @@ public class swipe : MonoBehaviour
 								AudioSource.PlayClipAtPoint(a, transform.position, 1f);
 							}
 						}
-						// Only one of zero.x and zero.y is nonzero, so at most one turn is applied
-						// per touch.
-						if (zero.y != 0f)
+						// Only one of direction.x and direction.y is nonzero, so at most one turn is
+						// applied per touch.
+						if (direction.y != 0f)
 						{
-							if (!(zero.y <= 0f))
+							if (direction.y > 0f)
 							{
 								if (Logic.lastorientation != "D")
 								{

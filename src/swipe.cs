@@ -14,8 +14,6 @@ public class swipe : MonoBehaviour
 	
 	private float maxSwipeTime;
 	
-	private Touch touch;
-	
 	public Logic Logic;
 	
 	public AudioClip a;
